@@ -113,9 +113,9 @@ namespace TrailMapManager.Common
             PhoneName = phoneName;
             Poi.PoiManager.Instance.ClearAll();
             Track.TrailTrackManager.Instance.ClearAll();
-            CommandQueue.Enqueue(new TrailCommand() { Type = CommandType.ReqMapList });
-            CommandQueue.Enqueue(new TrailCommand() { Type = CommandType.ReqPoiInformation });
-            CommandQueue.Enqueue(new TrailCommand() { Type = CommandType.ReqTrackInformation });
+            CommandQueue.Enqueue(new TrailCommand() { Type = CommandType.GetMapList });
+            CommandQueue.Enqueue(new TrailCommand() { Type = CommandType.GetPoiList });
+            CommandQueue.Enqueue(new TrailCommand() { Type = CommandType.GetTrackList });
             NotifyPropertyChanged("PendingCommandsCount");
             return true;
         }
@@ -149,7 +149,7 @@ namespace TrailMapManager.Common
 
         public void AddMapToUpload(string fileName)
         {
-            CommandQueue.Enqueue(new DownloadMapCommand() { ServerFilePath = fileName, Type = CommandType.DownloadMap, FileName = fileName.Split((@"\").ToArray(), StringSplitOptions.RemoveEmptyEntries).Last() });
+            AddNewCommandToQueue(new DownloadMapCommand() { ServerFilePath = fileName, Type = CommandType.DownloadMap, FileName = fileName.Split((@"\").ToArray(), StringSplitOptions.RemoveEmptyEntries).Last() });
         }
 
         internal FileTransferSegment GetFileSegment(FileTransferSegmentRequest request)
