@@ -103,15 +103,19 @@ namespace TrailMapManager.Tests
             pois.SelectedLongitude = "east";
             Assert.Equal(new[] { 47.125, 7.25 }, new[] { poi.Position.Latitude, poi.Position.Longitude });
 
+            pois.NewPoiCommand.Execute(null);
+            Assert.Equal(new[] { 46.5, 46.5 }, new[] { pois.PoiMan.Points.Last().Position.Latitude, pois.MapCenter.Latitude });
+
             pois.MapCenter = new Location(45, 6);
             pois.SetPoiLocationCommand.Execute(poi);
-            Assert.Same(pois.MapCenter, poi.Position);
+            pois.SelectedLatitude = 44.5.ToString();
+            Assert.Equal(45, pois.MapCenter.Latitude);
 
             pois.SavePoiCommand.Execute(null);
             pois.DeletePoiCommand.Execute(poi);
             var save = Assert.IsType<DownloadTrailPoiCommand>(comm.CommandQueue.Dequeue());
             var delete = Assert.IsType<DeleteTrailPoiCommand>(comm.CommandQueue.Dequeue());
-            Assert.Equal(new object[] { CommandType.DownloadPoi, poi.Id, 45f, 6f }, new object[] { save.Type, save.Poi.Id, save.Poi.Position.Latitude, save.Poi.Position.Longitude });
+            Assert.Equal(new object[] { CommandType.DownloadPoi, poi.Id, 44.5f, 6f }, new object[] { save.Type, save.Poi.Id, save.Poi.Position.Latitude, save.Poi.Position.Longitude });
             Assert.Equal(new object[] { CommandType.DeletePoi, poi.Id }, new object[] { delete.Type, delete.Poi.Id });
             Assert.DoesNotContain(poi, pois.PoiMan.Points);
         }

@@ -77,15 +77,23 @@ namespace TrailMapManager.Tests
             Assert.Equal(CommandType.DownloadMap, command.Type);
             var received = new List<byte>();
             FileTransferSegment segment;
-            do
+            // Another program reads the map meanwhile.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                segment = phone.GetFileSegment(new FileTransferSegmentRequest() { FilePath = command.ServerFilePath, StartIndex = received.Count, Length = 4 });
-                Assert.Equal(received.Count, segment.StartIndex);
-                Assert.Equal(received.Count + 4 > content.Length, segment.isFinish);
-                received.AddRange(segment.Buffer.Take(segment.Length));
-            } while (!segment.isFinish);
+                do
+                {
+                    segment = phone.GetFileSegment(new FileTransferSegmentRequest() { FilePath = command.ServerFilePath, StartIndex = received.Count, Length = 4 });
+                    Assert.Equal(received.Count, segment.StartIndex);
+                    Assert.Equal(received.Count + 4 > content.Length, segment.isFinish);
+                    received.AddRange(segment.Buffer.Take(segment.Length));
+                } while (!segment.isFinish);
+            }
             Assert.Equal(content, received);
             File.Delete(file);
+
+            var notOffered = Path.GetTempFileName();
+            Assert.ThrowsAny<FaultException>(() => phone.GetFileSegment(new FileTransferSegmentRequest() { FilePath = notOffered, StartIndex = 0, Length = 4 }));
+            File.Delete(notOffered);
         }
 
         [Fact]

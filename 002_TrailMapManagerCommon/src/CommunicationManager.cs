@@ -12,6 +12,7 @@ namespace TrailMapManager.Common
 
         private ObservableCollection<MapInformation> _maps;
         private Queue<TrailCommand> _commandQueue;
+        private HashSet<string> _mapFilesToUpload = new HashSet<string>();
         private string _phoneName;
         private static CommunicationManager _instance;
         private System.ServiceModel.ServiceHost host;
@@ -103,8 +104,9 @@ namespace TrailMapManager.Common
 
                 host.Open();
             }
-            catch(Exception)
+            catch(Exception e)
             {
+                InvokeOnMainThread(() => System.Windows.MessageBox.Show("The phone service could not be started: " + e.Message, "TrailMapManager"));
             }
         }
 
@@ -149,12 +151,17 @@ namespace TrailMapManager.Common
 
         public void AddMapToUpload(string fileName)
         {
+            _mapFilesToUpload.Add(fileName);
             AddNewCommandToQueue(new DownloadMapCommand() { ServerFilePath = fileName, Type = CommandType.DownloadMap, FileName = fileName.Split((@"\").ToArray(), StringSplitOptions.RemoveEmptyEntries).Last() });
         }
 
         internal FileTransferSegment GetFileSegment(FileTransferSegmentRequest request)
         {
-            using (var fileStream = new System.IO.FileStream(request.FilePath, System.IO.FileMode.Open))
+            if (!_mapFilesToUpload.Contains(request.FilePath))
+            {
+                throw new UnauthorizedAccessException("Not a map file to upload: " + request.FilePath);
+            }
+            using (var fileStream = new System.IO.FileStream(request.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 FileTransferSegment segment = new FileTransferSegment { Buffer = new byte[request.Length], ServerFilePath = request.FilePath, FileName = fileStream.Name.Split((@"\").ToArray(), StringSplitOptions.RemoveEmptyEntries).Last() };
                 fileStream.Seek(request.StartIndex, System.IO.SeekOrigin.Begin);

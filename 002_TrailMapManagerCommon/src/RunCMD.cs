@@ -26,6 +26,8 @@ namespace TrailMapManager.Common
             {
                 response += process.StandardOutput.ReadLine();
             }
+            process.WaitForExit();
+            process.Dispose();
             return response;
         }
     }

@@ -136,7 +136,7 @@ namespace TrailMapManager.Modules.Poi.Logic
 
         private void SetPoiLocation(PoiPoint poi)
         {
-            poi.Position = MapCenter;
+            poi.Position = new Location(MapCenter.Latitude, MapCenter.Longitude);
         }
 
         private void SavePoi()
@@ -146,7 +146,7 @@ namespace TrailMapManager.Modules.Poi.Logic
 
         private void NewPoi()
         {
-            PoiMan.Points.Add(new PoiPoint() { Position = MapCenter, Name = "New point", Description = "", Id = Guid.NewGuid() });
+            PoiMan.Points.Add(new PoiPoint() { Position = new Location(MapCenter.Latitude, MapCenter.Longitude), Name = "New point", Description = "", Id = Guid.NewGuid() });
         }
         
         public PoiMainViewLogic()

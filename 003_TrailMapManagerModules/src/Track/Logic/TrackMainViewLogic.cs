@@ -103,7 +103,7 @@ namespace TrailMapManager.Modules.Track.Logic
             {
                 _cursorPosition = value;
                 NotifyPropertyChanged("CursorPosition");
-                var toUpdate = ChartData.Where((ttp) => ttp.TimeStamp.ToLongTimeString().Equals(value.ToLongTimeString())).FirstOrDefault();
+                var toUpdate = ChartData.Where((ttp) => ttp.TimeStamp.ToString().Equals(value.ToString())).FirstOrDefault();
                 if (toUpdate != null)
                 {
                     MarkerLocation = toUpdate.Position;
@@ -150,10 +150,11 @@ namespace TrailMapManager.Modules.Track.Logic
             {
                 return;
             }
+            var track = SelectedTrack;
             ThreadPool.QueueUserWorkItem((a) =>
             {
                 var points = new List<TrailTrackPoint>();
-                foreach (var tp in SelectedTrack.Points)
+                foreach (var tp in track.Points)
                 {
                     if(double.IsNaN(tp.Speed))
                     {
@@ -163,6 +164,11 @@ namespace TrailMapManager.Modules.Track.Logic
                 }
             
                 Application.Current.Dispatcher.BeginInvoke((Action) (() => {
+                    if (track != SelectedTrack)
+                    {
+                        return;
+                    }
+                    ChartData.Clear();
                     ChartData.AddRange(points);
                     NotifyUpdate();
                 }));

@@ -19,12 +19,22 @@ namespace TrailMapManager.Modules.Track.View
         public TrackMainView()
         {
             InitializeComponent();
-            DataContextChanged += (s, e) => Logic.Update += ShowChartData;
+            DataContextChanged += (s, e) =>
+            {
+                if (Logic != null)
+                {
+                    Logic.Update += ShowChartData;
+                }
+            };
             Chart.SizeChanged += (s, e) => ShowChartData();
         }
 
         private void ShowChartData()
         {
+            if (Logic == null)
+            {
+                return;
+            }
             SpeedLine.Points = ChartPoints(p => p.Speed);
             AltitudeLine.Points = ChartPoints(p => p.Altitude);
         }
@@ -55,8 +65,8 @@ namespace TrailMapManager.Modules.Track.View
 
         private void Chart_MouseMove(object sender, MouseEventArgs e)
         {
-            var data = Logic.ChartData;
-            if (data.Count == 0)
+            var data = Logic?.ChartData;
+            if (data == null || data.Count == 0)
             {
                 return;
             }
