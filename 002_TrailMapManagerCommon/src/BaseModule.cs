@@ -28,10 +28,10 @@ namespace TrailMapManager.Common
             }
         }
 
-        public BaseModule(FrameworkElement content, Type ViewLogicType)
+        public BaseModule(FrameworkElement content, Type viewLogicType)
         {
             Content = content;
-            Content.DataContext = Activator.CreateInstance(ViewLogicType);
+            Content.DataContext = Activator.CreateInstance(viewLogicType);
             IsBusy = (this.Content.DataContext as BaseViewLogic).IsBusy;
         }
     }

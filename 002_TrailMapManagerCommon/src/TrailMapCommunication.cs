@@ -22,7 +22,7 @@ namespace TrailMapManager.Common
 
         public void UploadTrackList(TrailTrackTransfer tracks)
         {
-            Track.TrailTrackManager.Instance.AddTrackList(tracks);
+            Track.TrailTrackManager.Instance.AddTrack(tracks);
         }
 
         public void UploadPoiList(TrailPoi pois)

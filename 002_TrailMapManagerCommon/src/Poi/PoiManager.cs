@@ -52,7 +52,7 @@ namespace TrailMapManager.Common.Poi
             CommunicationManager.Instance.AddNewCommandToQueue(new DownloadTrailPoiCommand() { Poi = ToTrailPoi(poi), Type = CommandType.DownloadPoi });
         }
 
-        public void DeltePoi(PoiPoint poi)
+        public void DeletePoi(PoiPoint poi)
         {
             CommunicationManager.Instance.AddNewCommandToQueue(new DeleteTrailPoiCommand() { Poi = ToTrailPoi(poi), Type = CommandType.DeletePoi });
             Points.Remove(poi);

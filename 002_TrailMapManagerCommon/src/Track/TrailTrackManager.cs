@@ -38,7 +38,7 @@ namespace TrailMapManager.Common.Track
         {
         }
 
-        public void AddTrackList(TrailTrackTransfer track)
+        public void AddTrack(TrailTrackTransfer track)
         {
             IsBusy = true;
             var trailTrack = new TrailTrack() { Name = track.Name, Description = track.Description, Duration = track.Duration, Distance = track.Distance, Id = track.Id };

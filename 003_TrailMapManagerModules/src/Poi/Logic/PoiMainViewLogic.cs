@@ -167,7 +167,7 @@ namespace TrailMapManager.Modules.Poi.Logic
 
         private void DeletePoi(PoiPoint poi)
         {
-            PoiMan.DeltePoi(poi);
+            PoiMan.DeletePoi(poi);
         }
 
     }
