@@ -130,7 +130,6 @@ namespace TrailMapManager.Common
 
         internal void AddMapList(List<MapInformation> maps)
         {
-            var count = Maps.Count;
             Maps.Clear();
             foreach (var map in maps)
             {

@@ -113,16 +113,14 @@ namespace TrailMapManager.Modules.Maps.Logic
 
         private void DeleteMap()
         {
-            var cm = CommMan;
-            cm.AddNewCommandToQueue(new DeleteTrailMapCommand() { Map = SelectedMap, Type = CommandType.DeleteMap });
+            CommMan.AddNewCommandToQueue(new DeleteTrailMapCommand() { Map = SelectedMap, Type = CommandType.DeleteMap });
         }
 
         private void DeleteAllMap()
         {
             foreach (var map in CommMan.Maps)
             {
-                var cm = CommMan;
-                cm.AddNewCommandToQueue(new DeleteTrailMapCommand() { Map = map, Type = CommandType.DeleteMap });
+                CommMan.AddNewCommandToQueue(new DeleteTrailMapCommand() { Map = map, Type = CommandType.DeleteMap });
             }
         }
     }
